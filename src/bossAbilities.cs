@@ -133,9 +133,7 @@ public class bossAbilities : MonoBehaviour
         {
             float step = chargeSpeed * Time.deltaTime;
             transform.position = Vector3.MoveTowards(transform.position, chargeTarget, step);
-            // Steps only every 0.1 s while the step uses one frame's deltaTime, so the charge
-            // moves much slower than chargeSpeed units per second.
-            yield return new WaitForSeconds(0.1f);
+            yield return null;
         }
         col2d.enabled = false;
         gameObject.layer = 10;
