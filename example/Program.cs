@@ -4,14 +4,12 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>
-/// Plays the host's part: builds the scene, then runs frames from commands read one a line
-/// (key Q|Space|E X Y, move H V SECONDS, wait SECONDS, particle NAME, katon) and prints the state.
-/// </summary>
+// Plays the host's part: builds the scene, then runs frames from commands read one a line.
 public static class Program
 {
-    public const float step = 0.02f;
-    static Scene scene;
+    const float step = 0.02f;
+    public static Scene scene;
+    static string[] shown = { };
 
     static void Main()
     {
@@ -24,7 +22,7 @@ public static class Program
         {
             try
             {
-                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                Run(line);
             }
             catch (Exception e)
             {
@@ -33,8 +31,9 @@ public static class Program
         }
     }
 
-    static void Run(string[] w)
+    public static void Run(string line)
     {
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (w.FirstOrDefault())
         {
             case "key":
@@ -56,42 +55,38 @@ public static class Program
                 Frames(step);
                 break;
             case "katon":
-                GameObject fire = Engine.scene.FirstOrDefault(g => g.GetComponent<KatonGoukakyuuNoJutsu>() != null);
-                if (fire == null)
-                {
-                    Console.WriteLine("no fireball to shoot from");
-                    return;
-                }
-                fire.SendMessage("ShootFireBall");
+                (Engine.scene.FirstOrDefault(g => g.GetComponent<KatonGoukakyuuNoJutsu>() != null) ?? throw new Exception("no fireball to shoot from")).SendMessage("ShootFireBall");
                 Frames(step);
                 break;
             default:
-                Console.WriteLine("unknown command: " + string.Join(" ", w));
-                return;
+                throw new Exception("unknown command: " + line);
         }
         Print();
     }
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    public static void Frames(float seconds)
+    static void Frames(float seconds)
     {
         for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / step)); i++)
             Engine.Step(step);
     }
 
+    // Prints the game time and what changed since the last line.
     static void Print()
     {
-        GameObject boss = scene.boss;
+        Transform boss = scene.boss.transform;
         bossAbilities abilities = boss.GetComponent<bossAbilities>();
         Animator anim = boss.GetComponent<Animator>();
-        Console.WriteLine($"t={Time.time:0.00} boss={boss.transform.position} facing={boss.transform.localScale.x} "
-            + $"velocity={(Vector3)boss.GetComponent<Rigidbody2D>().velocity} layer={boss.layer} charging={abilities.charging} "
-            + $"collider={(boss.GetComponent<BoxCollider2D>().enabled ? "on" : "off")} Walking={anim.bools.GetValueOrDefault("Walking")} "
-            + $"triggers=[{string.Join(",", anim.triggers)}] mana={abilities.mb.value:0.0} "
-            + $"enemy={scene.healthBar.GetComponent<UnityEngine.UI.Slider>().value:0.0} at {scene.enemy.transform.position} "
-            + $"crate={scene.crate.transform.position} rock={scene.rock.transform.position} camera={scene.cameraObject.transform.position} "
-            + $"clones=[{string.Join(",", Engine.scene.Where(g => g.name.Contains("(Clone)")).Select(g => g.name + g.transform.position))}]");
+        var clones = Engine.scene.Where(g => g.name.Contains("(Clone)"));
+        string[] state = { $"boss={boss.position}", $"facing={boss.localScale.x}", $"velocity={(Vector3)boss.GetComponent<Rigidbody2D>().velocity}",
+            $"layer={scene.boss.layer}", $"charging={abilities.charging}", $"collider={boss.GetComponent<BoxCollider2D>().enabled}",
+            $"Walking={anim.bools.GetValueOrDefault("Walking")}", $"triggers={string.Join(",", anim.triggers)}", $"mana={abilities.mb.value:0.0}",
+            $"enemy={scene.healthBar.GetComponent<UnityEngine.UI.Slider>().value:0.0}", $"enemyAt={scene.enemy.transform.position}",
+            $"crate={scene.crate.transform.position}", $"camera={scene.cameraObject.transform.position}", $"clones={clones.Count()}" };
+        state = state.Concat(clones.Select(g => $"{g.name}={g.transform.position}")).ToArray();
+        Console.WriteLine($"t={Time.time:0.00} " + string.Join(" ", state.Except(shown)));
+        shown = state;
         anim.triggers.Clear();
     }
 }

@@ -1,19 +1,16 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Builds the scene that the Unity editor would hold for the scripts in src/: a following camera,
-/// the boss with its mana bar and three skills, an enemy with a health bar deep inside, a crate and
-/// a rock with no Rigidbody2D.
-/// </summary>
+// Builds the scene that the Unity editor would hold for the scripts in src/.
 public class Scene
 {
-    public GameObject cameraObject, boss, manaBar, enemy, healthBar, crate, rock;
+    public GameObject cameraObject, boss, manaBar, enemy, healthBar, crate;
     public CharAttributes attributes;
-    public Skills fireBall, charge, smash;
 
     public Scene()
     {
+        // Made before the reset, the prefabs stay out of the running scene.
+        GameObject fireBallPrefab = new GameObject("FireBall"), dotonPrefab = new GameObject("Doton");
         Engine.Reset();
         attributes = ScriptableObject.CreateInstance<CharAttributes>();
         attributes.charDescription = "Earth and fire boss";
@@ -32,14 +29,12 @@ public class Scene
         abilities.posCenter = Child("PosCenter", boss, Vector3.zero).transform;
         abilities.posStaff = Child("PosStaff", boss, new Vector3(1, 0.5f)).transform;
 
-        GameObject fireBallPrefab = Engine.Prefab(new GameObject("FireBall"));
         fireBallPrefab.AddComponent<Rigidbody2D>();
-        GameObject dotonPrefab = Engine.Prefab(new GameObject("Doton"));
         dotonPrefab.AddComponent<DotonRetsudoTensho>();
-        fireBall = Skill("Fireball", KeyCode.Q, 30, 10, fireBallPrefab);
+        Skills fireBall = Skill("Fireball", KeyCode.Q, 30, 10, fireBallPrefab);
         fireBallPrefab.AddComponent<KatonGoukakyuuNoJutsu>().mySkill = fireBall;
-        charge = Skill("Charge", KeyCode.Space, 40, 20, dotonPrefab);
-        smash = Skill("Smash", KeyCode.E, 50, 15, dotonPrefab);
+        Skills charge = Skill("Charge", KeyCode.Space, 40, 20, dotonPrefab);
+        Skills smash = Skill("Smash", KeyCode.E, 50, 15, dotonPrefab);
         abilities.pSkills.AddRange(new[] { fireBall, charge, smash });
         boss.AddComponent<collision>().skill = charge;
 
@@ -47,12 +42,12 @@ public class Scene
         abilities.mb = Bar(manaBar, attributes.mana);
         manaBar.AddComponent<ManaCon>().regSpeed = 2;
 
-        enemy = Body("Enemy", new Vector3(2, 0), 9, 20);
+        enemy = Body("Enemy", new Vector3(2, 0), 9);
         healthBar = Child("HealthBar", Child("Canvas", enemy, new Vector3(0, 1)), Vector3.zero);
         Bar(healthBar, 100);
         healthBar.AddComponent<HealthCon>();
-        crate = Body("Crate", new Vector3(-1, 2), 0, 20);
-        rock = new GameObject("Rock");
+        crate = Body("Crate", new Vector3(-1, 2), 0);
+        GameObject rock = new GameObject("Rock");
         rock.transform.position = new Vector3(0, -2);
         rock.AddComponent<BoxCollider2D>();
 
@@ -70,11 +65,11 @@ public class Scene
         return child;
     }
 
-    static GameObject Body(string name, Vector3 position, int layer, float mass)
+    static GameObject Body(string name, Vector3 position, int layer)
     {
         GameObject body = new GameObject(name) { layer = layer };
         body.transform.position = position;
-        body.AddComponent<Rigidbody2D>().mass = mass;
+        body.AddComponent<Rigidbody2D>().mass = 20;
         body.AddComponent<BoxCollider2D>();
         return body;
     }

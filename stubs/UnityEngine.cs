@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, which cannot run here: only the members that src/ and the example
-// host call, written from how they are called. No rendering, gravity or collision response.
+// Stand-in for the Unity engine, which cannot run here: only what src/ and the example host call.
+// No rendering, gravity or collision response.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,13 +15,12 @@ public struct Vector2
     public static Vector2 zero => new Vector2(0, 0);
     public static Vector2 one => new Vector2(1, 1);
     public float magnitude => MathF.Sqrt(x * x + y * y);
-    public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
+    public Vector2 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
     public void Normalize() => this = normalized;
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator *(float d, Vector2 a) => a * d;
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -33,13 +32,11 @@ public struct Vector3
     public float x, y, z;
     public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
     public static Vector3 zero => new Vector3(0, 0, 0);
-    public static Vector3 one => new Vector3(1, 1, 1);
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
+    public Vector3 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
     public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
     public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -49,10 +46,10 @@ public struct Vector3
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
     {
         Vector3 d = target - current;
-        return d.magnitude <= maxDistanceDelta ? target : current + d / d.magnitude * maxDistanceDelta;
+        return d.magnitude <= maxDistanceDelta ? target : current + d * (maxDistanceDelta / d.magnitude);
     }
 
-    // A critically damped spring toward target, solved exactly over one frame.
+    // A critically damped spring, solved exactly over one frame.
     public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
     {
         float w = 2 / smoothTime, t = Time.deltaTime, e = MathF.Exp(-w * t);
@@ -77,13 +74,13 @@ public static class Debug
     public static void Log(object message) => Console.WriteLine(message);
 }
 
-public enum KeyCode { None, Space, E, Q }
+public enum KeyCode { Space, E, Q }
 
-/// <summary>Set by the host: the keys pressed in the coming frame, the axes and the mouse in pixels.</summary>
+// Set by the host.
 public static class Input
 {
-    public static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-    public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+    public static readonly HashSet<KeyCode> pressed = new();
+    public static readonly Dictionary<string, float> axes = new();
     public static Vector3 mousePosition;
     public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
     public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
@@ -135,7 +132,7 @@ public class HideInInspectorAttribute : Attribute { }
 public class GameObject : Object
 {
     public int layer;
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
     public Transform transform => (Transform)components[0];
     public GameObject gameObject => this;
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
@@ -160,7 +157,7 @@ public class Component : Object
 {
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
+    public override string name => gameObject.name;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 }
 
@@ -175,12 +172,11 @@ public class MonoBehaviour : Behaviour
         Engine.Resume(this, (IEnumerator)Engine.Find(this, methodName).Invoke(this, null));
 }
 
-/// <summary>A child keeps its local offset, scaled by the parent's localScale.</summary>
 public class Transform : Component, IEnumerable
 {
     Transform parentTransform;
-    readonly List<Transform> children = new List<Transform>();
-    public Vector3 localPosition, localScale = Vector3.one;
+    readonly List<Transform> children = new();
+    public Vector3 localPosition, localScale = new Vector3(1, 1, 1);
     public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
     public Transform parent
@@ -199,34 +195,29 @@ public class Transform : Component, IEnumerable
         get => parent ? parent.position + Vector3.Scale(localPosition, parent.localScale) : localPosition;
         set
         {
-            Vector3 d = value - (parent ? parent.position : Vector3.zero), s = parent ? parent.localScale : Vector3.one;
+            Vector3 d = value - (parent ? parent.position : Vector3.zero), s = parent ? parent.localScale : new Vector3(1, 1, 1);
             localPosition = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
         }
     }
 }
 
-/// <summary>An orthographic camera looking along +z over a screen of pixelWidth by pixelHeight.</summary>
 public class Camera : Behaviour
 {
     public float orthographicSize = 5;
     public int pixelWidth = 800, pixelHeight = 600;
-    public static Camera main => Engine.scene.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+    public static Camera main => Engine.scene.SelectMany(g => g.components.OfType<Camera>()).FirstOrDefault();
     Vector3 extent => new Vector3(2 * orthographicSize * pixelWidth / pixelHeight, 2 * orthographicSize, 1);
     public Vector3 ViewportToWorldPoint(Vector3 p) => transform.position + Vector3.Scale(p - new Vector3(0.5f, 0.5f), extent);
     public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
 
-    public Vector3 WorldToViewportPoint(Vector3 p)
-    {
-        Vector3 d = p - transform.position;
-        return new Vector3(d.x / extent.x + 0.5f, d.y / extent.y + 0.5f, d.z);
-    }
+    public Vector3 WorldToViewportPoint(Vector3 p) =>
+        Vector3.Scale(p - transform.position, new Vector3(1 / extent.x, 1 / extent.y, 1)) + new Vector3(0.5f, 0.5f);
 }
 
-/// <summary>Keeps what it is given, for the host to show; nothing is animated.</summary>
 public class Animator : Behaviour
 {
-    public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-    public readonly HashSet<string> triggers = new HashSet<string>();
+    public readonly Dictionary<string, bool> bools = new();
+    public readonly HashSet<string> triggers = new();
     public void SetTrigger(string name) => triggers.Add(name);
     public void SetBool(string name, bool value) => bools[name] = value;
 }
@@ -239,7 +230,7 @@ public class Rigidbody2D : Component
     public float mass = 1;
 
     public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-        velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
+        velocity += force * ((mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass);
 }
 
 public class Collider2D : Behaviour { }
@@ -259,21 +250,20 @@ public static class Physics2D
 {
     public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Engine.Colliders().Where(c =>
     {
-        Vector2 p = c.transform.position, h = c.size / 2;
+        Vector2 p = c.transform.position, h = c.size * 0.5f;
         Vector2 near = new Vector2(Math.Clamp(point.x, p.x - h.x, p.x + h.x), Math.Clamp(point.y, p.y - h.y, p.y + h.y));
         return (near - point).magnitude <= radius;
     }).ToArray<Collider2D>();
 }
 
-/// <summary>The stand-in's own frame loop, which the host runs in place of Unity's player.</summary>
+// The stand-in's own frame loop, which the host runs.
 public static class Engine
 {
-    public static readonly List<GameObject> scene = new List<GameObject>();
-    internal static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
-    static readonly List<(MonoBehaviour owner, IEnumerator routine, int frame)> coroutines = new List<(MonoBehaviour, IEnumerator, int)>();
-    static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
-    static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-    static int frame;
+    public static readonly List<GameObject> scene = new();
+    internal static readonly List<(Object obj, float at)> destroys = new();
+    static List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new();
+    static readonly HashSet<MonoBehaviour> started = new();
+    static HashSet<(Collider2D, Collider2D)> touching = new();
 
     public static void Reset()
     {
@@ -282,39 +272,24 @@ public static class Engine
         coroutines.Clear();
         started.Clear();
         touching.Clear();
-        Input.pressed.Clear();
-        Input.axes.Clear();
-        Time.time = frame = 0;
+        Time.time = 0;
     }
 
-    /// <summary>Takes a host-built object and its children out of the running scene, as a prefab asset.</summary>
-    public static GameObject Prefab(GameObject go)
-    {
-        scene.Remove(go);
-        foreach (Transform child in go.transform)
-            Prefab(child.gameObject);
-        return go;
-    }
-
-    /// <summary>One frame: Start, FixedUpdate, physics, Update, coroutines, LateUpdate, destroys.</summary>
     public static void Step(float dt)
     {
-        frame++;
+        var due = coroutines;
+        coroutines = new();
         Time.deltaTime = dt;
         Time.time += dt;
         foreach (MonoBehaviour b in Behaviours().Where(started.Add))
             Call(b, "Start");
         Broadcast("FixedUpdate");
-        foreach (Rigidbody2D rb in scene.Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null))
+        foreach (Rigidbody2D rb in scene.SelectMany(g => g.components.OfType<Rigidbody2D>()))
             rb.transform.position += (Vector3)(rb.velocity * dt);
         Collide();
         Broadcast("Update");
-        foreach (var c in coroutines.Where(c => c.frame < frame).ToList())
-        {
-            coroutines.Remove(c);
-            if (c.owner)
-                Resume(c.owner, c.routine);
-        }
+        foreach (var c in due.Where(c => c.owner))
+            Resume(c.owner, c.routine);
         Broadcast("LateUpdate");
         foreach (var d in destroys.Where(d => Time.time >= d.at).ToList())
         {
@@ -324,16 +299,15 @@ public static class Engine
         Input.pressed.Clear();
     }
 
-    // Each yield waits for the next frame.
     internal static void Resume(MonoBehaviour owner, IEnumerator routine)
     {
         if (routine.MoveNext())
-            coroutines.Add((owner, routine, frame));
+            coroutines.Add((owner, routine));
     }
 
     internal static void Send(GameObject go, string methodName, object value)
     {
-        foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList())
+        foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
             Call(b, methodName, value);
     }
 
@@ -366,7 +340,7 @@ public static class Engine
         for (int i = 0; i < cs.Count; i++)
             for (int j = i + 1; j < cs.Count; j++)
             {
-                Vector2 d = cs[i].transform.position - cs[j].transform.position, s = (cs[i].size + cs[j].size) / 2;
+                Vector2 d = cs[i].transform.position - cs[j].transform.position, s = (cs[i].size + cs[j].size) * 0.5f;
                 if (Math.Abs(d.x) < s.x && Math.Abs(d.y) < s.y && now.Add((cs[i], cs[j])) && !touching.Contains((cs[i], cs[j])))
                 {
                     Send(cs[i].gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = cs[j].gameObject });
@@ -383,7 +357,6 @@ public static class Engine
         {
             scene.Remove(go);
             go.components.ForEach(c => c.destroyed = true);
-            go.transform.parent = null;
             foreach (Transform child in go.transform)
                 Kill(child.gameObject);
         }

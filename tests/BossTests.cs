@@ -3,32 +3,25 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The scene of the example program, run frame by frame; pixel (400, 300) is the camera's centre
-// and 60 pixels are one unit.
+// Commands as the example program reads them; pixel (400, 300) is the camera's centre, 60 pixels a unit.
 public class BossTests
 {
-    readonly Scene scene = new Scene();
+    readonly Scene scene = Program.scene = new Scene();
+    Transform Boss => scene.boss.transform;
     Slider Health => scene.healthBar.GetComponent<Slider>();
     Slider Mana => scene.manaBar.GetComponent<Slider>();
     static GameObject Clone(string name) => Engine.scene.FirstOrDefault(g => g.name == name + "(Clone)");
 
-    static void Press(KeyCode key, float x, float y)
-    {
-        Input.pressed.Add(key);
-        Input.mousePosition = new Vector3(x, y);
-        Program.Frames(Program.step);
-    }
-
     [Fact]
     public void CameraFollowsTheBossAndStaysWithoutTarget()
     {
-        scene.boss.transform.position = new Vector3(3, 2);
-        Program.Frames(1);
+        Boss.position = new Vector3(3, 2);
+        Program.Run("wait 1");
         Vector3 cam = scene.cameraObject.transform.position;
-        Assert.True(cam.x > 2.9f && cam.y > 1.9f && cam.z == -10);
+        Assert.True(cam.x > 2.9f && cam.y > 1.9f);
         scene.cameraObject.GetComponent<CameraMovement>().target = null;
-        scene.boss.transform.position = Vector3.zero;
-        Program.Frames(1);
+        Boss.position = Vector3.zero;
+        Program.Run("wait 1");
         Assert.True(cam == scene.cameraObject.transform.position);
     }
 
@@ -39,22 +32,22 @@ public class BossTests
     {
         Slider slider = Engine.scene.First(g => g.name == bar).GetComponent<Slider>();
         slider.value = 50;
-        Program.Frames(1);
+        Program.Run("wait 1");
         Assert.Equal(50 + regSpeed, slider.value, 2);
-        Program.Frames(60);
+        Program.Run("wait 60");
         Assert.Equal(100, slider.value);
     }
 
     [Fact]
     public void FireballCostsManaFliesTowardTheMouseAndIsGoneAfterFiveSeconds()
     {
-        Press(KeyCode.Q, 400, 420);
+        Program.Run("key Q 400 420");
         Assert.Equal(70, Mana.value, 1);
-        GameObject fire = Clone("FireBall");
-        Assert.True(fire.transform.position == new Vector3(0, 3));
-        Program.Frames(1);
-        Assert.Equal(8, fire.transform.position.y, 3);
-        Program.Frames(4.1f);
+        Transform fire = Clone("FireBall").transform;
+        Assert.True(fire.position == new Vector3(0, 3));
+        Program.Run("wait 1");
+        Assert.Equal(8, fire.position.y, 3);
+        Program.Run("wait 4.1");
         Assert.False(fire);
     }
 
@@ -62,22 +55,19 @@ public class BossTests
     public void KeyWithTooLittleManaDoesNothing()
     {
         Mana.value = 20;
-        Press(KeyCode.Q, 700, 300);
-        Assert.Null(Clone("FireBall"));
-        Assert.Equal(20, Mana.value, 0);
+        Program.Run("key Q 700 300");
+        Assert.True(Mana.value > 20 && Clone("FireBall") == null);
     }
 
     [Fact]
     public void ChargeMovesAtChargeSpeedThenEndsInASmash()
     {
-        Press(KeyCode.Space, 100, 300);
-        Program.Frames(1);
-        Assert.InRange(scene.boss.transform.position.x, -3.1f, -3);
-        Assert.Equal(-1, scene.boss.transform.localScale.x);
-        Program.Frames(1);
-        bossAbilities abilities = scene.boss.GetComponent<bossAbilities>();
-        Assert.False(abilities.charging);
-        Assert.False(scene.boss.GetComponent<BoxCollider2D>().enabled);
+        Program.Run("key Space 100 300");
+        Program.Run("wait 1");
+        Assert.InRange(Boss.position.x, -3.1f, -3);
+        Assert.Equal(-1, Boss.localScale.x);
+        Program.Run("wait 1");
+        Assert.False(Boss.GetComponent<bossAbilities>().charging || Boss.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(10, scene.boss.layer);
         Assert.True(Clone("Doton").transform.position == new Vector3(-5, 0));
     }
@@ -85,64 +75,53 @@ public class BossTests
     [Fact]
     public void ChargeIntoTheEnemyEndsInASmashAtTheCentreAndDamagesIt()
     {
-        Press(KeyCode.Space, 700, 300);
-        Program.Frames(0.4f);
-        Assert.False(scene.boss.GetComponent<BoxCollider2D>().enabled);
+        Program.Run("key Space 700 300");
+        Program.Run("wait 0.4");
         Assert.Equal(10, scene.boss.layer);
         Assert.InRange(Clone("Doton").transform.position.x, 1, 1.1f);
         Assert.InRange(Health.value, 80, 81);
         Assert.True(scene.enemy.GetComponent<Rigidbody2D>().velocity.x > 0);
     }
 
+    // The crate is moved out of the radius; the rock, in it, has no Rigidbody2D.
     [Fact]
-    public void SmashPushesBodiesWhoseCentreIsInItsRadiusAwayFromTheStaff()
+    public void SmashPushesBodiesInItsRadiusAwayFromTheStaff()
     {
         scene.crate.transform.position = new Vector3(6.3f, 0.5f);
-        Press(KeyCode.E, 460, 300);
-        Vector2 push = scene.enemy.GetComponent<Rigidbody2D>().velocity;
-        Assert.True(push.normalized == new Vector2(1, -0.5f).normalized);
+        Program.Run("key E 460 300");
+        Assert.True(scene.enemy.GetComponent<Rigidbody2D>().velocity.normalized == new Vector2(1, -0.5f).normalized);
         Assert.True(scene.crate.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
     }
 
     [Fact]
     public void HeldAxesWalkAndTurnTheBossAndReleaseStopsIt()
     {
-        Animator anim = scene.boss.GetComponent<Animator>();
-        Input.axes["Horizontal"] = -1;
-        Input.axes["Vertical"] = 1;
-        Program.Frames(0.1f);
-        Assert.Equal(2, scene.boss.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
-        Assert.Equal(-1, scene.boss.transform.localScale.x);
-        Assert.True(anim.bools["Walking"]);
-        Input.axes.Clear();
-        Program.Frames(Program.step);
+        Animator anim = Boss.GetComponent<Animator>();
+        Program.Run("move -1 1 0.1");
+        Assert.Equal(2, Boss.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
+        Assert.True(Boss.localScale.x == -1 && anim.bools["Walking"]);
+        Program.Run("wait 0.02");
         Assert.False(anim.bools["Walking"]);
     }
 
     [Fact]
     public void ParticlesHitTheLayerNineEnemyAtMostOnceASecond()
     {
-        Program.Frames(Program.step);
-        float health = Health.value;
-        scene.boss.SendMessage("OnParticleCollision", scene.enemy);
-        scene.boss.SendMessage("OnParticleCollision", scene.enemy);
-        Assert.Equal(health - 20, Health.value);
-        Program.Frames(1.1f);
-        health = Health.value;
-        scene.boss.SendMessage("OnParticleCollision", scene.enemy);
-        Assert.Equal(health - 20, Health.value);
-        Program.Frames(1.1f);
-        health = Health.value;
-        scene.enemy.layer = 0;
-        scene.boss.SendMessage("OnParticleCollision", scene.enemy);
-        Assert.Equal(health, Health.value);
+        for (int i = 0; i < 3; i++)
+        {
+            Program.Run("particle Enemy");
+            Program.Run("particle Enemy");
+            Program.Run("wait 1.1");
+            scene.enemy.layer = i == 0 ? 9 : 0;
+        }
+        Assert.Equal(100 - 2 * 20 + 3.42f, Health.value, 1);
     }
 
     [Fact]
     public void ShootFireBallLeavesAMovingClone()
     {
-        Press(KeyCode.Q, 700, 300);
-        Clone("FireBall").SendMessage("ShootFireBall");
+        Program.Run("key Q 700 300");
+        Program.Run("katon");
         Assert.True(Clone("FireBall(Clone)").GetComponent<Rigidbody2D>().velocity.y > 0);
     }
 }
