@@ -37,8 +37,8 @@ public static class Program
         switch (w.FirstOrDefault())
         {
             case "key":
-                Input.pressed.Add(Enum.Parse<KeyCode>(w[1]));
                 Input.mousePosition = new Vector3(F(w[2]), F(w[3]));
+                Input.pressed.Add(Enum.Parse<KeyCode>(w[1]));
                 Frames(step);
                 break;
             case "move":
