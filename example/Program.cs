@@ -55,7 +55,7 @@ public static class Program
                 Frames(step);
                 break;
             case "katon":
-                (Engine.scene.FirstOrDefault(g => g.GetComponent<KatonGoukakyuuNoJutsu>() != null) ?? throw new Exception("no fireball to shoot from")).SendMessage("ShootFireBall");
+                Engine.scene.First(g => g.GetComponent<KatonGoukakyuuNoJutsu>() != null).SendMessage("ShootFireBall");
                 Frames(step);
                 break;
             default:

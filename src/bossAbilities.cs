@@ -57,8 +57,8 @@ public class bossAbilities : MonoBehaviour
             chargeCollided = false;
             col2d.enabled = false;
             gameObject.layer = 10;
-
-
+            StopCoroutine(nameof(charge));
+            charging = false;
             // A zero target marks this smash as the end of a charge, so skillsControl centres it
             // on posCenter instead of posStaff.
             skillsControl(KeyCode.E, chargePrefab, new Vector3());
@@ -101,11 +101,11 @@ public class bossAbilities : MonoBehaviour
             case KeyCode.Space:
                 // chargePrefab must be stored here because the charge coroutine reuses it for the
                 // closing smash.
-                StartCoroutine(nameof(charge));
                 chargePrefab = prefab;
                 charging = true;
                 gameObject.layer = 8;
                 col2d.enabled = true;
+                StartCoroutine(nameof(charge));
                 break;
             case KeyCode.Q:
                 animCon.SetTrigger("FireBall");

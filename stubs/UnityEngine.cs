@@ -169,7 +169,8 @@ public class Behaviour : Component
 public class MonoBehaviour : Behaviour
 {
     public void StartCoroutine(string methodName) =>
-        Engine.Resume(this, (IEnumerator)Engine.Find(this, methodName).Invoke(this, null));
+        Engine.Resume((this, (IEnumerator)Engine.Find(this, methodName).Invoke(this, null), methodName));
+    public void StopCoroutine(string methodName) => Engine.Stop(this, methodName);
 }
 
 public class Transform : Component, IEnumerable
@@ -201,14 +202,13 @@ public class Transform : Component, IEnumerable
     }
 }
 
+// An 800x600 screen that shows 10 units of height.
 public class Camera : Behaviour
 {
-    public float orthographicSize = 5;
-    public int pixelWidth = 800, pixelHeight = 600;
     public static Camera main => Engine.scene.SelectMany(g => g.components.OfType<Camera>()).FirstOrDefault();
-    Vector3 extent => new Vector3(2 * orthographicSize * pixelWidth / pixelHeight, 2 * orthographicSize, 1);
+    static readonly Vector3 extent = new Vector3(40 / 3f, 10, 1);
     public Vector3 ViewportToWorldPoint(Vector3 p) => transform.position + Vector3.Scale(p - new Vector3(0.5f, 0.5f), extent);
-    public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
+    public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / 800, p.y / 600, p.z));
 
     public Vector3 WorldToViewportPoint(Vector3 p) =>
         Vector3.Scale(p - transform.position, new Vector3(1 / extent.x, 1 / extent.y, 1)) + new Vector3(0.5f, 0.5f);
@@ -261,7 +261,7 @@ public static class Engine
 {
     public static readonly List<GameObject> scene = new();
     internal static readonly List<(Object obj, float at)> destroys = new();
-    static List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new();
+    static List<(MonoBehaviour owner, IEnumerator routine, string name)> coroutines = new(), due = new();
     static readonly HashSet<MonoBehaviour> started = new();
     static HashSet<(Collider2D, Collider2D)> touching = new();
 
@@ -277,7 +277,7 @@ public static class Engine
 
     public static void Step(float dt)
     {
-        var due = coroutines;
+        due = coroutines;
         coroutines = new();
         Time.deltaTime = dt;
         Time.time += dt;
@@ -289,7 +289,7 @@ public static class Engine
         Collide();
         Broadcast("Update");
         foreach (var c in due.Where(c => c.owner))
-            Resume(c.owner, c.routine);
+            Resume(c);
         Broadcast("LateUpdate");
         foreach (var d in destroys.Where(d => Time.time >= d.at).ToList())
         {
@@ -299,10 +299,16 @@ public static class Engine
         Input.pressed.Clear();
     }
 
-    internal static void Resume(MonoBehaviour owner, IEnumerator routine)
+    internal static void Resume((MonoBehaviour owner, IEnumerator routine, string name) c)
     {
-        if (routine.MoveNext())
-            coroutines.Add((owner, routine));
+        if (c.routine.MoveNext())
+            coroutines.Add(c);
+    }
+
+    internal static void Stop(MonoBehaviour owner, string name)
+    {
+        foreach (var list in new[] { coroutines, due })
+            list.RemoveAll(c => c.owner == owner && c.name == name);
     }
 
     internal static void Send(GameObject go, string methodName, object value)

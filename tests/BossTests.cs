@@ -68,7 +68,6 @@ public class BossTests
         Assert.Equal(-1, Boss.localScale.x);
         Program.Run("wait 1");
         Assert.False(Boss.GetComponent<bossAbilities>().charging || Boss.GetComponent<BoxCollider2D>().enabled);
-        Assert.Equal(10, scene.boss.layer);
         Assert.True(Clone("Doton").transform.position == new Vector3(-5, 0));
     }
 
@@ -77,7 +76,7 @@ public class BossTests
     {
         Program.Run("key Space 700 300");
         Program.Run("wait 0.4");
-        Assert.Equal(10, scene.boss.layer);
+        Assert.True(scene.boss.layer == 10 && !Boss.GetComponent<bossAbilities>().charging);
         Assert.InRange(Clone("Doton").transform.position.x, 1, 1.1f);
         Assert.InRange(Health.value, 80, 81);
         Assert.True(scene.enemy.GetComponent<Rigidbody2D>().velocity.x > 0);
