@@ -36,7 +36,7 @@ public class bossAbilities : MonoBehaviour
         {
             // A skill fires only if the bar holds at least its cost; several skills can fire in
             // the same frame if their keys are pressed together.
-            if (Input.GetKeyDown(pSkills[i].hotkey) && pSkills[i].manaCost <= (float)mb.value)
+            if (Input.GetKeyDown(pSkills[i].hotkey) && pSkills[i].manaCost <= mb.value)
             {
                 mb.value -= pSkills[i].manaCost;
                 Vector3 targetPosition = Input.mousePosition;
