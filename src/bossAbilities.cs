@@ -114,7 +114,7 @@ public class bossAbilities : MonoBehaviour
                 GameObject fireBall = Instantiate(prefab, transform.position + (target - transform.position).normalized * 3f, Quaternion.identity);
                 Rigidbody2D rb2d = fireBall.GetComponent<Rigidbody2D>();
                 rb2d.AddForce((target - transform.position).normalized * fireBallSpeed, ForceMode2D.Impulse);
-                Destroy(fireBall.gameObject, 5f);
+                Destroy(fireBall, 5f);
                 break;
 
         }

@@ -134,7 +134,6 @@ public class GameObject : Object
     public int layer;
     internal readonly List<Component> components = new();
     public Transform transform => (Transform)components[0];
-    public GameObject gameObject => this;
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
     public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value);
 
