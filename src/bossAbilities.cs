@@ -125,7 +125,7 @@ public class bossAbilities : MonoBehaviour
     IEnumerator charge()
     {
         // Faces left when the target is to the left.
-        if (-(transform.position.x - chargeTarget.x) < 0)
+        if (chargeTarget.x < transform.position.x)
         {
             transform.localScale = new Vector3(-1, transform.localScale.y, transform.localScale.z);
         }
